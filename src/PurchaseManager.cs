@@ -6,6 +6,11 @@ using System.Collections.Generic;
 
 //call this class by: PurchaseManager.Class.Method or PurchaseManager.Method
 
+/// <summary>
+/// Gets the result of PurchaseItem.
+/// </summary>
+public delegate void PurchaseCompleteHandler(string productID, int quantity, object rawTransaction, bool success);
+
 public class PurchaseManager : MonoBehaviour
 {
 	public static PurchaseManager instance
