@@ -60,9 +60,10 @@ public static class Unibiller
 		List<PurchasableItem> items = new List<PurchasableItem>();
 		foreach (string line in File.ReadAllLines(inventory))
 		{
-			if (line.Trim().Length > 0)
+			string id = line.Trim();
+			if (id.Length > 0)
 			{
-				items.Add(new PurchasableItem(line.Trim()));
+				items.Add(new PurchasableItem(id));
 			}
 		}
 		AllPurchasableItems = items.ToArray();
