@@ -76,7 +76,7 @@ public class PurchaseManager : MonoBehaviour
 			instance = purchaseManagerGlobal.GetComponent<PurchaseManager>();
 			if (instance == null)
 			{
-				instance = purchaseManagerGlobal.AddComponent<PurchaseManager>() as PurchaseManager;
+				instance = purchaseManagerGlobal.AddComponent<PurchaseManager>();
 			}
 			Initialize();
 		}
