@@ -192,7 +192,6 @@ public class PurchaseManager : MonoBehaviour
 		string reason = "Purchase Failed";		
 		if(pfe.Reason==Unibill.PurchaseFailureReason.ItemAlreadyOwned)
 		{
-			alreadyOwned = false;
 			reason = "Item already purchased";
 			alreadyOwned = true;
 		}else
